@@ -1,0 +1,9 @@
+namespace GalraNo.Faxing.FaxInterface
+{
+    /// <summary>
+    /// The fax dialing rules.
+    /// </summary>
+    public class FaxDialingRuleDB : XmlDataStore<FaxDialingRuleDB>
+    {
+    }
+}
