@@ -1,10 +1,10 @@
 #!/usr/bin/env bash
 # Starts the stand-in for the practice's EMR database: PostgreSQL on 127.0.0.1:5433, database emr,
-# login emr (password emr-stand-in), schema emr-schema.sql. A server already up there is left as it is.
+# login emr (password emr-stand-in), schema emr-schema.sql, in a new folder under /tmp (or EMR_DB_DIR).
+# A server already answering on that port is left as it is.
 set -euo pipefail
 schema="$(cd "$(dirname "$0")" && pwd)/emr-schema.sql"
 port=5433
-dir="${EMR_DB_DIR:-/tmp/galrano-emr-db}"
 
 as_db() { if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else "$@"; fi; }
 find_bin() { command -v "$1" || ls /usr/lib/postgresql/*/bin/"$1" 2>/dev/null | tail -n 1; }
@@ -12,9 +12,10 @@ find_bin() { command -v "$1" || ls /usr/lib/postgresql/*/bin/"$1" 2>/dev/null | 
 if [ -z "$(find_bin initdb)" ]; then
     apt-get update -q && apt-get install -y -q postgresql
 fi
-if as_db "$(find_bin pg_ctl)" status -D "$dir" >/dev/null 2>&1; then
+if "$(find_bin pg_isready)" -q -h 127.0.0.1 -p $port; then
     exit 0
 fi
+dir="${EMR_DB_DIR:-$(mktemp -d /tmp/galrano-emr-db.XXXXXX)}"
 mkdir -p "$dir"
 [ "$(id -u)" = 0 ] && chown postgres "$dir" && chmod 700 "$dir"
 cd "$dir"
