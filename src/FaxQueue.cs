@@ -170,23 +170,27 @@ namespace GalraNo.Faxing.FaxInterface
         public bool ReconnectDataBase()
         {
             DatabaseClient dbClient = null;
-            try
+            lock (m_thisLock)
             {
-                if (this._client != null)
+                try
                 {
-                    this._client.Dispose();
+                    if (this._client != null)
+                    {
+                        this._client.Dispose();
+                        this._client = null;
+                    }
+                    
+                    // Test the connection, then clear it so the next use opens a new one
+                    dbClient = DBClient;
+                    dbClient.Dispose();
                     this._client = null;
+                    return true;
                 }
-                
-                // Test the connection
-                dbClient = DBClient;
-                dbClient.Dispose();
-                return true;
-            }
-            catch (Exception)
-            {
-                dbClient = null;
-                return false;
+                catch (Exception)
+                {
+                    dbClient = null;
+                    return false;
+                }
             }
         }
 
@@ -329,15 +333,21 @@ namespace GalraNo.Faxing.FaxInterface
 
                         isOK = true;
                 }
-                catch (SqlException)
+                catch (SqlException ex)
                 {
                     if (_client != null)
                         _client.Dispose();
+                    _client = null;
+                    Logger.Error(MethodBase.GetCurrentMethod(), "Failed updating EMR database for fax status [{0}]: {1}\r\n", job.FMIFileInfo.NgFaxId, ex.Message);
+                    FaxErrors.PublishException(ex, MethodInfo.GetCurrentMethod());
                 }
                 catch (Exception ex)
                 {
                     if (ex.Message.Contains("The database is not connected") && _client != null)
+                    {
                         _client.Dispose();
+                        _client = null;
+                    }
                     Logger.Error(MethodBase.GetCurrentMethod(), "Failed updating EMR database for fax status [{0}]: {1}\r\n", job.FMIFileInfo.NgFaxId, ex.Message);
                     Logger.Error(MethodBase.GetCurrentMethod(), "DSN= [{0}]\r\n", _dataSource);
                     Logger.Error(MethodBase.GetCurrentMethod(), "Fmi file: {0}",job.FMIFileName);

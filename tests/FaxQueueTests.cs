@@ -19,6 +19,7 @@ namespace GalraNo.Faxing.FaxInterface.Tests
             FaxQueue queue = EmrDatabase.NewQueue();
             Assert.True(queue.CheckDatabaseConnection());
             Assert.True(queue.ReconnectDataBase());
+            Assert.True(queue.FindTable("fax_result"));
             Assert.True(queue.CheckDatabaseConnection());
         }
 

@@ -9,8 +9,8 @@ namespace GalraNo.Data
     using Npgsql;
 
     /// <summary>
-    /// One connection to a practice database; it connects when built, and opens again when used
-    /// after Dispose.
+    /// One connection to a practice database; it connects when built, opens again when the
+    /// connection closed, and can't be used after Dispose.
     /// </summary>
     public class DatabaseClient : IDisposable
     {
@@ -81,7 +81,7 @@ namespace GalraNo.Data
 
         public void Dispose()
         {
-            this.m_connection.Close();
+            this.m_connection.Dispose();
         }
     }
 }
