@@ -368,17 +368,17 @@ namespace GalraNo.Faxing.FaxInterface
             string sql = @"EXEC ng_add_todo_task @enterprise_id, @practice_id, @user_id, '2',
                          @task_date, @task_subject, @task_desc, @created_by_id, @person_id,@enc_id,@doc_type,@doc_id";
             SmartParam[] sqlArgs = new SmartParam[] {
-                new SmartParam("@enterprise_id", ((object)faxResultRow["enterprise_id"]).ToString()),
-                new SmartParam("@practice_id", ((object)faxResultRow["practice_id"]).ToString()),
-                new SmartParam("@user_id", int.Parse(((object)faxResultRow["user_id"]).ToString())),
+                new SmartParam("@enterprise_id", faxResultRow["enterprise_id"].ToString()),
+                new SmartParam("@practice_id", faxResultRow["practice_id"].ToString()),
+                new SmartParam("@user_id", int.Parse(faxResultRow["user_id"].ToString())),
                 new SmartParam("@task_date", DateTime.Now),
                 new SmartParam("@task_subject", taskSubject),
                 new SmartParam("@task_desc", taskDescription),
-                new SmartParam("@created_by_id", int.Parse(((object)faxResultRow["user_id"]).ToString())),
-                new SmartParam("@person_id", new Guid(((object)faxResultRow["person_id"]).ToString())),
-                new SmartParam("@enc_id", new Guid(((object)faxResultRow["enc_id"]).ToString())),
-                new SmartParam("@doc_type", ((object)faxResultRow["doc_type"]).ToString()),
-                new SmartParam("@doc_id", ((object)faxResultRow["doc_id"]).ToString())
+                new SmartParam("@created_by_id", int.Parse(faxResultRow["user_id"].ToString())),
+                new SmartParam("@person_id", new Guid(faxResultRow["person_id"].ToString())),
+                new SmartParam("@enc_id", new Guid(faxResultRow["enc_id"].ToString())),
+                new SmartParam("@doc_type", faxResultRow["doc_type"].ToString()),
+                new SmartParam("@doc_id", faxResultRow["doc_id"].ToString())
             };
 
             using (DatabaseClient client = new DatabaseClient(new InstanceMgr("FaxServiceClient"),
@@ -596,8 +596,8 @@ namespace GalraNo.Faxing.FaxInterface
                         {
                             if (dt.Count > 0)
                             {
-                                practiceId = ((object)dt[0]["practice_id"]).ToString();
-                                locationId = new Guid(((object)dt[0]["location_id"]).ToString());
+                                practiceId = dt[0]["practice_id"].ToString();
+                                locationId = new Guid(dt[0]["location_id"].ToString());
                                 isOK = true;
                             } // dt.count
                             else
