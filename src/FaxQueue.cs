@@ -169,7 +169,6 @@ namespace GalraNo.Faxing.FaxInterface
         /// <returns></returns>
         public bool ReconnectDataBase()
         {
-            DatabaseClient dbClient = null;
             lock (m_thisLock)
             {
                 try
@@ -181,14 +180,12 @@ namespace GalraNo.Faxing.FaxInterface
                     }
                     
                     // Test the connection, then clear it so the next use opens a new one
-                    dbClient = DBClient;
-                    dbClient.Dispose();
+                    DBClient.Dispose();
                     this._client = null;
                     return true;
                 }
                 catch (Exception)
                 {
-                    dbClient = null;
                     return false;
                 }
             }
@@ -244,7 +241,6 @@ namespace GalraNo.Faxing.FaxInterface
 
         public bool UpdateFaxResult(FaxJob job)
         {
-            bool isOK = false;
             NgDiags.Debug(MethodInfo.GetCurrentMethod(), "Update EMR database table fax status -- {0}", job.JobStatsInfo);
             // Schema detection runs once per queue; later calls reuse _newEmrDb and
             // m_haveFailureReasonInDB.
@@ -254,8 +250,7 @@ namespace GalraNo.Faxing.FaxInterface
                 _haveEmrDbType = true;
             }
             // Newer schemas key fax_result on fax_result_id, older ones on uniq_id.
-            isOK = UpdateFaxResult(job, _newEmrDb ? "fax_result_id" : "uniq_id");
-            return isOK;
+            return UpdateFaxResult(job, _newEmrDb ? "fax_result_id" : "uniq_id");
         }
 
         /// <summary>
@@ -363,8 +358,6 @@ namespace GalraNo.Faxing.FaxInterface
         /// </summary>
         private bool AddToDoTask(SmartRow faxResultRow, string taskSubject, string taskDescription)
         {
-            bool isOK = false;
-
             string sql = @"EXEC ng_add_todo_task @enterprise_id, @practice_id, @user_id, '2',
                          @task_date, @task_subject, @task_desc, @created_by_id, @person_id,@enc_id,@doc_type,@doc_id";
             SmartParam[] sqlArgs = new SmartParam[] {
@@ -388,9 +381,7 @@ namespace GalraNo.Faxing.FaxInterface
                     
             }
 
-            isOK = true;
-
-            return isOK;
+            return true;
         }
 
         /// <summary>
@@ -472,8 +463,7 @@ namespace GalraNo.Faxing.FaxInterface
                     if (ex.InnerException != null)
                         Logger.Error(MethodInfo.GetCurrentMethod(), ex.InnerException.Message);
                     Logger.Error(MethodInfo.GetCurrentMethod(), ex.Message);
-                    faxDialNumber = faxNumber;
-                    return faxDialNumber.Trim();
+                    return faxNumber.Trim();
                 }
             } // lock
         }
