@@ -39,7 +39,7 @@ namespace GalraNo.Faxing.FaxInterface
             // The settings file path is AppDir followed directly by the config name, so AppDir
             // must already end with a separator.
             this.m_cfgFile = new AppConfigFile(AppParams.AppDir + ServerParams.AppConfigName, "workingFolderSettings");
-            this.m_appDataFolder = FaxUtils.MakeDirPath(this.m_cfgFile["AppDataFolder"]);
+            this.m_appDataFolder = FaxUtils.MakeDirPath(this.m_cfgFile[APPDATA_FOLDER]);
             this.m_faxDbsFolder = this.m_appDataFolder + "FaxDBS\\";
             FaxUtils.CreateMissingDir(this.m_faxDbsFolder);
             this.m_faxLogFolder = this.m_appDataFolder + "FaxLOG\\";
@@ -50,7 +50,7 @@ namespace GalraNo.Faxing.FaxInterface
             CoverPageOverrideDB.Instance.LoadData();
             // FaxQueueCount is required; if it is missing or not numeric, int.Parse throws and no
             // instance is built.
-            int num = int.Parse(this.m_cfgFile["FaxQueueCount"]);
+            int num = int.Parse(this.m_cfgFile[FAXQUEUE_COUNT]);
             for (int i = 0; i < num; i++)
             {
                 FaxQueue item;
@@ -109,7 +109,7 @@ namespace GalraNo.Faxing.FaxInterface
             get { return m_instance.m_appDataFolder; }
             // Only the stored setting changes; FaxDbsFolder and FaxLogFolder keep the paths built
             // at startup.
-            set { m_instance.m_appDataFolder = FaxUtils.MakeDirPath(value); m_instance.m_cfgFile["AppDataFolder"] = m_instance.m_appDataFolder; }
+            set { m_instance.m_appDataFolder = FaxUtils.MakeDirPath(value); m_instance.m_cfgFile[APPDATA_FOLDER] = m_instance.m_appDataFolder; }
         }
 
         public static string FaxDbsFolder
@@ -151,7 +151,7 @@ namespace GalraNo.Faxing.FaxInterface
                 m_instance.m_cfgFile.RemoveItem("CoverPageOverridePracticeOnTop" + i.ToString());
             }
             m_instance.m_faxQueues.Clear();
-            m_instance.m_cfgFile["FaxQueueCount"] = newCount.ToString();
+            m_instance.m_cfgFile[FAXQUEUE_COUNT] = newCount.ToString();
             for (int j = 0; j < newCount; j++)
             {
                 m_instance.m_faxQueues.Add(new FaxQueue());
