@@ -50,16 +50,11 @@ namespace GalraNo.Faxing.FaxInterface
             CoverPageOverrideDB.Instance.LoadData();
             // FaxQueueCount is required; if it is missing or not numeric, int.Parse throws and no
             // instance is built.
-            int num = int.Parse(this.m_cfgFile[FAXQUEUE_COUNT]);
-            for (int i = 0; i < num; i++)
+            int faxQueueCount = int.Parse(this.m_cfgFile[FAXQUEUE_COUNT]);
+            for (int i = 0; i < faxQueueCount; i++)
             {
-                FaxQueue item;
-                string rightFaxUserId;
-                string rightFaxPassword;
-                bool coverPageOverridePracticeOnTop;
-                DataRow[] allRows;
-                rightFaxUserId = string.Empty;
-                rightFaxPassword = string.Empty;
+                string rightFaxUserId = string.Empty;
+                string rightFaxPassword = string.Empty;
                 // RightFax credentials are optional per queue; missing or empty entries leave them
                 // as empty strings instead of decrypting.
                 if ((this.m_cfgFile["RightFaxUserId" + i.ToString()] != null) && (this.m_cfgFile["RightFaxUserId" + i.ToString()] != string.Empty))
@@ -70,7 +65,7 @@ namespace GalraNo.Faxing.FaxInterface
                 {
                     rightFaxPassword = CryptoUtil.DecryptAccount(this.m_cfgFile["RightFaxPassword" + i.ToString()]);
                 }
-                coverPageOverridePracticeOnTop = false;
+                bool coverPageOverridePracticeOnTop = false;
                 // A missing or empty flag counts as false; any other text must parse as a bool or
                 // the constructor throws.
                 if ((this.m_cfgFile["CoverPageOverridePracticeOnTop" + i.ToString()] != null) && (this.m_cfgFile["CoverPageOverridePracticeOnTop" + i.ToString()] != string.Empty)) {
@@ -78,16 +73,16 @@ namespace GalraNo.Faxing.FaxInterface
                 }
                 // LoginName and Password have no empty check, so they go to DecryptAccount exactly
                 // as stored.
-                item = new FaxQueue(this.m_cfgFile["FaxFolder" + i.ToString()], this.m_cfgFile["DataSource" + i.ToString()],
+                FaxQueue faxQueue = new FaxQueue(this.m_cfgFile["FaxFolder" + i.ToString()], this.m_cfgFile["DataSource" + i.ToString()],
                     CryptoUtil.DecryptAccount(this.m_cfgFile["LoginName" + i.ToString()]), CryptoUtil.DecryptAccount(this.m_cfgFile["Password" + i.ToString()]),
                     rightFaxUserId, rightFaxPassword, coverPageOverridePracticeOnTop);
-                allRows = CoverPageOverrideDB.Instance.GetAllRows(item.DataSource);
+                DataRow[] allRows = CoverPageOverrideDB.Instance.GetAllRows(faxQueue.DataSource);
                 // A queue is marked for cover page override when the store holds at least one row
                 // for its data source.
-                if (allRows.GetLength(0) > 0) {
-                    item.CoverPageOverrideEnabled = true;
+                if (allRows.Length > 0) {
+                    faxQueue.CoverPageOverrideEnabled = true;
                 }
-                this.m_faxQueues.Add(item);
+                this.m_faxQueues.Add(faxQueue);
             }
             FaxDialingRuleDB.Filename = this.m_faxDbsFolder + "FaxDialingRuleDB.xml";
             FaxDialingRuleDB.Instance.LoadData();
